@@ -100,9 +100,12 @@ namespace CopterScan
                     proc.StartInfo.Arguments = "wlan show networks";
                     proc.Start();
 
-                    // Lowercased to match the lowercased patterns. The whole netsh output is
-                    // searched, not only the SSID lines.
-                    String answer = proc.StandardOutput.ReadToEnd().ToLower();
+                    // Lowercased to match the lowercased patterns. Only the SSID lines are
+                    // searched, so netsh's other text, such as a status message, names no copter.
+                    String answer = String.Join("\n", proc.StandardOutput.ReadToEnd().ToLower().Split('\n')
+                        .Where(line => line.TrimStart().StartsWith("ssid")));
+                    proc.WaitForExit();
+                    proc.Dispose();
 
 
                     // Each pattern that occurs as a substring counts once. The total is patterns

@@ -90,6 +90,7 @@ namespace CopterScan.Tests
         [Fact]
         public void CheckAllWithNoDroneNetworkFindsNothing()
         {
+            // No WLAN_NETWORKS: netsh says the wireless service is stopped, and "wlansvc" holds "WL".
             Assert.Contains("Ничего не найдено", Run("check all\n"));
         }
     }
